@@ -107,7 +107,7 @@ public class GameTests {
 	[Fact]
 	public void WeaponizeFactorGrowsWithDistanceThenFollowsTheEnemies() {
 		Run(2);
-		foreach( var (x, enemies, expected) in new[] { (200, 5, 50), (1000, 9, 90), (1000, 0, 100), (1000, 20, 60) } ) {
+		foreach( var (x, enemies, expected) in new[] { (200, 5, 50), (200, 0, 80), (1000, 9, 90), (1000, 0, 100), (1000, 20, 60) } ) {
 			game.mover.pos = new Vector2(x, 0);
 			game.mover.transform.position = new Vector3(x, 0);
 			game.enemyCount = enemies;
