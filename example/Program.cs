@@ -18,8 +18,10 @@ public static class Program {
 		while( !Application.quit && (line = Console.ReadLine()) != null ) {
 			List<string> tokens = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).ToList();
 			int frames = 1;
-			if( tokens.Count > 0 && int.TryParse(tokens[0], out frames) ) tokens.RemoveAt(0);
-			else frames = 1;
+			if( tokens.Count > 0 && int.TryParse(tokens[0], out int count) ) {
+				frames = count;
+				tokens.RemoveAt(0);
+			}
 
 			var keys = new HashSet<KeyCode>();
 			Input.axes.Clear();
