@@ -57,8 +57,9 @@ public class Pixel : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other) {
 		// Every trigger contact costs one hit point. Only non-player deaths add to the kill score.
+		// The death runs once, on the contact that reaches zero, as more may come in the same step.
 		hitPoints--;
-		if( hitPoints <= 0 ) {
+		if( hitPoints == 0 ) {
 			if( !isPlayer ) {
 				Game.handler.score++;
 			}

@@ -7,6 +7,7 @@ public class Rocket : MonoBehaviour {
 	
 	float startY;
 	int explosionHeight;
+	bool exploded;
 	// Use this for initialization
 	void Start () {
 		startY = transform.position.y;
@@ -33,9 +34,11 @@ public class Rocket : MonoBehaviour {
 	
 	/// <summary>
 	/// The sound and burst happen before Destroy, while the position and components are still
-	/// present.
+	/// present. Only the first call explodes, as more contacts may come in the same step.
 	/// </summary>
 	void Explode() {
+		if( exploded ) return;
+		exploded = true;
 		GetComponent<Pixel>().PlaySound(explosionSound);
 		GetComponent<Shooter>().AutoShoot();
 		Destroy(gameObject);

@@ -48,6 +48,8 @@ public class Shooter : MonoBehaviour {
 			// Range excludes its max.
 			float angle = shootAngle + Random.Range(-shootAngleRand, shootAngleRand);
 			Vector2 shotDir = new Vector2(Mathf.Cos(angle*Mathf.Deg2Rad), Mathf.Sin(angle*Mathf.Deg2Rad));
+			// The whole volley fires; the cooldown starts after its last shot.
+			waitShot = 0;
 			Shoot(shotDir);
 		}
 	}

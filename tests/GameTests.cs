@@ -199,6 +199,13 @@ public class GameTests {
 		Assert.True(target == null && first == null);
 		Assert.Equal(1, game.score);
 		Assert.NotEmpty(Named("Shot"));
+
+		// Two shots in the same step kill a fly once.
+		Spawn(fly, 0, 8);
+		Spawn(shot, 0, 8);
+		Spawn(shot, 0, 8);
+		Run(1);
+		Assert.Equal((2, 0), (game.score, game.enemyCount));
 	}
 
 	[Fact]
@@ -222,10 +229,13 @@ public class GameTests {
 		Sound sound = Assert.Single(All<Sound>());
 		Assert.Equal(20, sound.transform.position.x);
 
-		// On contact it explodes at once.
+		// On contact it explodes at once, and once for two contacts in the same step.
+		int sparks = Named("Spark0").Count + Named("Spark1").Count;
 		r = Spawn(rocket, 0, 0);
-		Run(2);
+		Spawn(shot, 0, 0);
+		Run(1);
 		Assert.True(r == null);
+		Assert.Equal(sparks + 8, Named("Spark0").Count + Named("Spark1").Count);
 	}
 
 	[Fact]
@@ -301,8 +311,9 @@ public class GameTests {
 	[Fact]
 	public void LaunchersShootUpwardWithinTheirAngle() {
 		Shooter launcher = UnityEngine.Object.Instantiate(game.genRoofFire.GetChild(0)).GetComponent<Shooter>();
-		launcher.shotDelay = launcher.shotRandomDelay = 0;
-		for( int i = 0; i < 50; i++ ) launcher.AutoShoot();
+		// The volley's first shot starts the cooldown; the rest fire all the same.
+		launcher.autoShootCnt = 50;
+		launcher.AutoShoot();
 		List<double> angles = All<Rocket>().Select(r => Math.Atan2(r.GetComponent<Pixel>().dir.y, r.GetComponent<Pixel>().dir.x) * 180 / Math.PI).ToList();
 		Assert.Equal(50, angles.Count);
 		Assert.All(angles, angle => Assert.InRange(angle, 69.99, 109.01));
