@@ -135,7 +135,7 @@ public class Game : MonoBehaviour {
 	
 	void NextScreenResolution() {
 		// Height is width*10/16, so 1280 gives 800. The index then advances and wraps.
-		Screen.SetResolution((int)screenResX[currentResolution], (int)screenResX[currentResolution] * 10 / 16, false);
+		Screen.SetResolution(screenResX[currentResolution], screenResX[currentResolution] * 10 / 16, false);
 		currentResolution++;
 		if( currentResolution >= screenResX.Length ) {
 			currentResolution = 0;
