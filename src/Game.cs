@@ -114,8 +114,7 @@ public class Game : MonoBehaviour {
 		foreach( var go in gos ) {
 			Destroy(go);
 		}
-		Transform playerTransform = Instantiate(playerPrefab, transform.position, Quaternion.identity) as Transform;
-		player = playerTransform != null ? playerTransform.GetComponent<Pixel>() : null;
+		player = (Instantiate(playerPrefab, transform.position, Quaternion.identity) as Transform).GetComponent<Pixel>();
 		generateHouseX = 0;
 		
 		Instantiate(houseInitPrefab);
