@@ -27,7 +27,6 @@ public static class SceneBuilder {
 		MakePixel(rocket.gameObject).speed = 8;
 		var burst = rocket.gameObject.AddComponent<Shooter>();
 		burst.autoShoot = false;
-		burst.shotDelay = burst.shotRandomDelay = 0;
 		burst.autoShootCnt = 8;
 		burst.shootAngle = 0;
 		burst.shootAngleRand = 180;
